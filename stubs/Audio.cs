@@ -1,0 +1,56 @@
+// Stand-in for the Unity engine's audio (AudioSource, AudioClip, and UnityEngine.Audio's mixer,
+// groups and snapshots): plain. There is no sound device: each unmuted Play is printed by its clip's name.
+using UnityEngine.Audio;
+
+namespace UnityEngine {
+
+	// A blank placeholder with a name.
+	public class AudioClip : Object {
+		public AudioClip(string name) {
+			this.name = name;
+		}
+	}
+
+	public class AudioSource : Behaviour {
+		float vol = 1f;
+		public AudioClip clip;
+		public float pitch = 1f;
+		public bool mute;
+		public AudioMixerGroup outputAudioMixerGroup;
+		public bool isPlaying { get; private set; }
+
+		public float volume {
+			get { return vol; }
+			set { vol = Mathf.Clamp(value, 0, 1); }
+		}
+		public void Play() {
+			isPlaying = true;
+			if (!mute) {
+				Engine.Print("sound: " + (clip != null ? clip.name : name));
+			}
+		}
+		public void Stop() {
+			isPlaying = false;
+		}
+	}
+}
+
+namespace UnityEngine.Audio {
+
+	public class AudioMixer : Object {
+		public AudioMixerSnapshot currentSnapshot;
+	}
+
+	public class AudioMixerGroup : Object {
+		public AudioMixer audioMixer;
+	}
+
+	public class AudioMixerSnapshot : Object {
+		public AudioMixer audioMixer;
+
+		// The snapshot becomes its mixer's current one; the fade itself is not simulated.
+		public void TransitionTo(float timeToReach) {
+			audioMixer.currentSnapshot = this;
+		}
+	}
+}
