@@ -105,12 +105,12 @@ public string GetHtmlFromUrl(string resource)
                         //to parse the entire html document feel free to 
                         //adjust (probably stay under 300)
                         char[] cs = new char[80];
-                        // One Read may return fewer than 80 characters; the unfilled slots stay
-                        // '\0' and are still appended below.
-                        reader.Read(cs, 0, cs.Length);
-                        foreach(char ch in cs)
+                        // One Read may return fewer than 80 characters; only those read are
+                        // appended.
+                        int charsRead = reader.Read(cs, 0, cs.Length);
+                        for (int i = 0; i < charsRead; i++)
                         {
-                            html +=ch;
+                            html +=cs[i];
                         }
                     }
                 }

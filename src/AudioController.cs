@@ -275,15 +275,14 @@ public class AudioController : MonoBehaviour {
 				
 				
 				float RandomPitch = Random.Range(PitchRandomMin, PitchRandomMax);
-				// Picks 1 to 6 for five clips, so both 5 and 6 play HurtSound05, making it twice
-				// as likely.
-				int RandomIndex = Random.Range(1,7);
+				// Picks 1 to 5, one per hurt sound.
+				int RandomIndex = Random.Range(1,6);
 				
 				if(RandomIndex == HurtSoundLastIndex) {
 						
 						while(RandomIndex == HurtSoundLastIndex) {
 								
-								RandomIndex = Random.Range(1,7);
+								RandomIndex = Random.Range(1,6);
 								
 						}
 				}

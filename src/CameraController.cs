@@ -95,9 +95,9 @@ public class CameraController : MonoBehaviour
 	public void StartColorShift(Color targetColor)
 	{
 		ColorBeingShifted = true;
-		// The start colour is the previous target, not the sprite's current colour, so a shift
-		// started mid-way jumps from the old target.
-		ColorShiftPreviousColor = ColorShiftTargetColor;
+		// The fade starts from the sprite's current colour, so a shift started mid-way carries on
+		// from where the last one got to.
+		ColorShiftPreviousColor = ColorShiftSprite.color;
 		ColorShiftTargetColor = targetColor;
 		CamPosXOnColorShiftStart = Tr.position.x;
 		ColorChangePercentage = 0f;

@@ -89,9 +89,8 @@ public class CharacterStatsScreen : MonoBehaviour
 	
 	public void AddLevel()
 	{
-		// The bounds checks here let requests one step past either end through; whether they take
-		// effect is decided by GameMaster.SetLevel.
-		if (CurrentXPLevel <= LevelVisuals.Length)
+		// The level stays between 1 and LevelVisuals.Length.
+		if (CurrentXPLevel < LevelVisuals.Length)
 		{
 			GameMaster.GM.SetLevel( CurrentXPLevel + 1, true );
 		}
@@ -100,7 +99,7 @@ public class CharacterStatsScreen : MonoBehaviour
 
 	public void ReduceLevel()
 	{
-		if (CurrentXPLevel >= 1)
+		if (CurrentXPLevel > 1)
 		{
 			GameMaster.GM.SetLevel( CurrentXPLevel - 1, true );
 		}

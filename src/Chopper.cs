@@ -20,5 +20,8 @@ public class Chopper : MonoBehaviour
 	
 	void Update () 
 	{
+		// Full volume beside the hero, fading to silence at MaxHearingDistance and beyond.
+		float distance = Vector2.Distance(transform.position, HeroTransform.position);
+		ChopperSound.volume = Mathf.Clamp(1f - distance / MaxHearingDistance, 0f, 1f);
 	}
 }

@@ -400,6 +400,10 @@ public class GameMaster : MonoBehaviour {
 	}
 
 	public int GetExperienceNeededForNextLevel() {
+		// The top level has no next threshold, so it gives the last one.
+		if (CurrentXPLevel>LevelExperienceLimits.Length) {
+			return LevelExperienceLimits[LevelExperienceLimits.Length-1];
+		}
 		return LevelExperienceLimits[CurrentXPLevel-1];
 	}
 	private void UpdateExperienceBar() {

@@ -43,11 +43,10 @@ public class GameOverMenu : MonoBehaviour {
 				ExpText.text = "EXP GAINED: " + GoalExp;
 			}
 		}
-		// Each frame adds 2% of the goal, so the count-up takes about 50 frames; e.g. GoalScore 37
-		// adds RoundToInt(0.74) = 1 per frame. A goal below 25 rounds to 0 and the count never
-		// moves, but the else branch above then shows the goal at once.
-		VisibleScore+= Mathf.RoundToInt(GoalScore*0.02f);
-		VisibleExp += Mathf.RoundToInt(GoalExp*0.02f);
+		// Each frame adds 2% of the goal, rounded up so the count always moves, so the count-up takes
+		// at most 50 frames; e.g. GoalScore 37 adds CeilToInt(0.74) = 1 per frame.
+		VisibleScore+= Mathf.CeilToInt(GoalScore*0.02f);
+		VisibleExp += Mathf.CeilToInt(GoalExp*0.02f);
 	}
 
 	public void ShowLevelStats () {

@@ -21,7 +21,7 @@ public class HeartCounter : MonoBehaviour {
 		Vector3 tempVector = Vector3.zero;
 		for(int i = 0; i < EmptyHeartIcons.Length; i++){
 			if(i < MaxHitPoints){
-				HeartIcons [i].SetActive (true);
+				EmptyHeartIcons [i].SetActive (true);
 				if(i % 2 != 0){
 					EmptyHeartIcons[i].transform.localScale = new Vector3(1,1,1);
 				}else{

@@ -153,6 +153,17 @@ public class Hero : MonoBehaviour {
 	}
 
 	public void ChangeCharacter(){
+		// Sprites holds the sets one after another; the next set is shown, wrapping to the first.
+		for(int i = SpriteStartIndex; i < SpriteStartIndex + AmountOfSpritesPerSet; i++){
+			Sprites[i].gameObject.SetActive(false);
+		}
+		SpriteStartIndex += AmountOfSpritesPerSet;
+		if(SpriteStartIndex >= Sprites.Length){
+			SpriteStartIndex = 0;
+		}
+		for(int i = SpriteStartIndex; i < SpriteStartIndex + AmountOfSpritesPerSet; i++){
+			Sprites[i].gameObject.SetActive(true);
+		}
 	}
 
 	public void TakeDamage (int damageAmount) {

@@ -133,8 +133,8 @@ public class HeroWeapon : MonoBehaviour {
 	}
 
 	private void PointTowardsJoystickDirection () {
-		// A stick pushed exactly along x = -y also sums to zero and keeps the previous aim.
-		if(JoystickScript.position.x + JoystickScript.position.y != 0){
+		// A centred stick keeps the previous aim.
+		if(JoystickScript.position.x != 0 || JoystickScript.position.y != 0){
 			// Atan2(-x, y) + 90 degrees turns the stick direction into a z rotation; straight up
 			// (0,1) gives 90.
 			Tr.eulerAngles = new Vector3(0,0,Mathf.Atan2(-JoystickScript.position.x, JoystickScript.position.y) * Mathf.Rad2Deg + 90);

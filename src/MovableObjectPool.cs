@@ -70,12 +70,11 @@ public class MovableObjectPool : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// randomizeRotation is not passed on; true is always used, so every placed object gets a
-	/// random 0 or 90 degree rotation.
+	/// With randomizeRotation each placed object gets a random 0 or 90 degree rotation.
 	/// </summary>
 	public void SetObject(Vector2 objectPosition, bool randomizeRotation = true)
 	{
-		PlaceNextObject(objectPosition, true);
+		PlaceNextObject(objectPosition, randomizeRotation);
 		SetNextIndex();
 	}
 

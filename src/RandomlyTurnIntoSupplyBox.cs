@@ -80,8 +80,8 @@ public class RandomlyTurnIntoSupplyBox : MonoBehaviour
 	public void AddLevelUpSupplyBox()
 	{
 		SupplyDropsUnlocked++;
-		// Uses a different formula from Awake: 2 unlocks give 0.05 here but 0.075 on next load.
-		ChanceForSupplyDrop = 0.03f + SupplyDropsUnlocked * 0.01f;
+		// Same formula as Awake, so a level-up raises the chance as the next load will.
+		ChanceForSupplyDrop = 0.05f + SupplyDropsUnlocked * 0.0125f;
 	}
 	
 	void TurnIntoHealthBox()
