@@ -45,8 +45,10 @@ public class MainScene {
 		return mesh;
 	}
 
-	void Button(string name, GameObject panel, MonoBehaviour target, string method) {
-		Game.Buttons.Add(new Game.ButtonInfo { Name = name, Object = Make(name + "Button", panel), Target = target, Method = method });
+	GameObject Button(string name, GameObject panel, MonoBehaviour target, string method) {
+		GameObject button = Make(name + "Button", panel);
+		Game.Buttons.Add(new Game.ButtonInfo { Name = name, Object = button, Target = target, Method = method });
+		return button;
 	}
 
 	AudioSource Sound(GameObject g, string clip) {
@@ -429,7 +431,7 @@ public class MainScene {
 
 		GameObject pause = Panel("PauseMenu");
 		gm.PauseMenu = pause;
-		Button("Resume", pause, gm, "ResumeGame");
+		Button("Resume", pause, gm, "ResumeGame").AddComponent<PingPongScaleWithRealTime>();
 		Button("Retry", pause, gm, "RestartGameWithoutMainMenu");
 		Button("Menu", pause, gm, "RestartGame");
 
@@ -443,7 +445,6 @@ public class MainScene {
 		gameOverMenu.UnlockedParent = Panel("Unlocked", gameOver);
 		gameOverMenu.UnlockedObjects = Many(17, i => Panel("UnlockedAtLevel" + (i + 2), gameOverMenu.UnlockedParent));
 		gm.NewHighScoreObject = Panel("NewHighScore", gameOver);
-		gm.NewHighScoreObject.AddComponent<PingPongScaleWithRealTime>();
 		Button("Retry", gameOver, gm, "RestartGameWithoutMainMenu");
 		Button("Menu", gameOver, gm, "RestartGame");
 
