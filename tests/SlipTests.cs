@@ -72,15 +72,17 @@ public class SlipTests {
 	public void BoxesPlacedWithoutRandomRotationKeepTheirs() {
 		TestGame.Playing();
 		MovableObjectPool pool = GameMaster.GM.SupplyBoxObjectPool;
+		int kept = 0;
 		for (int i = 0; i < 8; i++) {
 			foreach (RandomlyTurnIntoSupplyBox box in pool.SupplyBoxScripts) {
 				box.transform.eulerAngles = new Vector3(0, 0, 30);
 			}
 			pool.SetObject(new Vector2(20 + i, 1), false);
+			float turn = pool.SupplyBoxScripts.First(b => b.transform.position.x == 20 + i).transform.eulerAngles.z;
+			Assert.True(Mathf.Abs(turn) < 0.01f || Mathf.Abs(turn - 30) < 0.01f);
+			kept += Mathf.Abs(turn - 30) < 0.01f ? 1 : 0;
 		}
-		float[] turns = pool.SupplyBoxScripts.Select(b => Mathf.RoundToInt(b.transform.eulerAngles.z) * 1f).ToArray();
-		Assert.All(turns, z => Assert.Contains(z, new[] { 0f, 30f }));
-		Assert.Contains(30f, turns);
+		Assert.True(kept > 0);
 	}
 
 	[Fact]
