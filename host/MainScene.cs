@@ -375,6 +375,7 @@ public class MainScene {
 		weapon.JoystickLeftScript = Make("JoystickLeft", hud).AddComponent<Joystick>();
 		weapon.JoystickRightScript = Make("JoystickRight", hud).AddComponent<Joystick>();
 		weapon.JoystickRightScript.UseRightHalfOfScreen = true;
+		gm.ControlOptions = new[] { Panel("Controls2", hud), Panel("Controls3", hud), Panel("Controls4", hud), Panel("Controls1", hud) };
 
 		GameObject expFrame = Make("ExperienceBarFrame");
 		expFrame.AddComponent<ScaleUpEffect>();
@@ -414,7 +415,6 @@ public class MainScene {
 		gm.ControlsMenuScreen = controls;
 		controls.AddComponent<BackButtonGoToOptions>();
 		gm.ControlsOptionText = Text("ControlsTitle", controls, "CONTROLS");
-		gm.ControlOptions = new[] { Panel("Controls2", controls), Panel("Controls3", controls), Panel("Controls4", controls), Panel("Controls1", controls) };
 		Button("NextControls", controls, gm, "SwitchControlsToNextOption");
 		Button("Back", controls, gm, "ToOptionsMenu");
 

@@ -44,7 +44,7 @@ public class MenuTests {
 	public void MenusAndBackKeys() {
 		Game game = new Game();
 		Assert.Contains("showing: OptionsMenu, SoundsOn, MusicOn\n", game.Do("press Options"));
-		Assert.Contains("showing: ControlsMenu, Controls1\n", game.Do("press Controls"));
+		Assert.Contains("showing: ControlsMenu\n", game.Do("press Controls"));
 		Assert.Contains("showing: OptionsMenu", game.Do("key Escape"));
 		Assert.Contains("showing: MainMenu\n", game.Do("key Escape"));
 		Assert.Contains("showing: CharacterMenu\n", game.Do("press Character"));
@@ -115,7 +115,8 @@ public class MenuTests {
 		game.Do("press Controls");
 		string[] shown = { "Controls2", "Controls3", "Controls4", "Controls1" };
 		for (int i = 0; i < 4; i++) {
-			Assert.Contains("showing: ControlsMenu, " + shown[i] + "\n", game.Do("press NextControls"));
+			game.Do("press NextControls");
+			Assert.Equal(shown[i], System.Array.Find(GameMaster.GM.ControlOptions, o => o.activeSelf).name);
 			Assert.Equal(i == 3 ? 1 : i + 2, PlayerPrefs.GetInt("ControlsOption"));
 		}
 		game.Do("press NextControls");
@@ -162,7 +163,7 @@ public class MenuTests {
 	public void PauseButtonKeysAndFocusLoss() {
 		Game game = TestGame.Playing();
 		GameMaster.GM.AddSlugsKilledStat(3);
-		Assert.Contains("showing: HUD, RocketJumpHint, PauseMenu\n", game.Do("press Pause"));
+		Assert.Contains("showing: HUD, Controls1, RocketJumpHint, PauseMenu\n", game.Do("press Pause"));
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal(3, PlayerPrefs.GetInt("SlugsKilledTotal"));
 		game.Do("press Resume");
@@ -202,7 +203,7 @@ public class MenuTests {
 		game.Do("press Retry");
 		Assert.Equal(1, game.Count("scene load: Main"));
 		game.Do("frames 1");
-		Assert.Contains("showing: HUD, RocketJumpHint\n", game.Screen());
+		Assert.Contains("showing: HUD, Controls1, RocketJumpHint\n", game.Screen());
 		Assert.True(GameMaster.GM.GetLevelStarted());
 		Assert.False(PlayerPrefsX.GetBool("RetryWithoutMenu"));
 		game.Do("press Pause");

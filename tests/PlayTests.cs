@@ -18,7 +18,7 @@ public class PlayTests {
 		Assert.Equal(0f, Time.timeScale);
 		Assert.False(GameMaster.GM.HeroScript.gameObject.activeSelf);
 		string screen = game.Do("press Play");
-		Assert.Contains("showing: HUD, RocketJumpHint\n", screen);
+		Assert.Contains("showing: HUD, Controls1, RocketJumpHint\n", screen);
 		Assert.Contains("hearts: 4 of 4, rocket icons: 2", screen);
 		Assert.True(GameMaster.GM.HeroScript.gameObject.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
