@@ -99,7 +99,7 @@ public class SlipTests {
 	}
 
 	[Fact]
-	public void PageFetchGivesTheFirstEightyCharactersOfAGoodPage() {
+	public async Task PageFetchGivesTheFirstEightyCharactersOfAGoodPage() {
 		new Game();
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
@@ -122,7 +122,7 @@ public class SlipTests {
 		Assert.Equal("hello", AdsByUnity.ABU.GetHtmlFromUrl(site + "short"));
 		Assert.Equal(new string('x', 80), AdsByUnity.ABU.GetHtmlFromUrl(site + "long"));
 		Assert.Equal("", AdsByUnity.ABU.GetHtmlFromUrl(site + "missing"));
-		Assert.True(serving.Wait(5000));
+		await serving.WaitAsync(System.TimeSpan.FromSeconds(5));
 		server.Stop();
 		Assert.Equal("", AdsByUnity.ABU.GetHtmlFromUrl(site + "closed"));
 	}
