@@ -78,10 +78,9 @@ public class PlayTests {
 		Enemy far = Object.FindObjectsOfType<Enemy>().First(e => e.IsBat && e.transform.position.x == 6f);
 		GameMaster.GM.SupplyBoxObjectPool.SetObject(new Vector2(-3, 0.5f), false);
 		GameObject box = GameMaster.GM.SupplyBoxObjectPool.SupplyBoxScripts.First(b => b.transform.position.x == -3).gameObject;
-		near.GetComponent<Rigidbody2D>().isKinematic = true;
+		near.GetComponent<AddForceTowardsPlayerOccasionally>().enabled = false;
 		far.GetComponent<Rigidbody2D>().isKinematic = true;
 		game.Do("frames 15");
-		near.GetComponent<Rigidbody2D>().isKinematic = false;
 		GameMaster.GM.RocketSpawnerScript.StartRocketExplosion(new Vector3(0, 0.5f, 0));
 		Assert.Equal(5, near.HitPoints);
 		Assert.Equal(2, far.HitPoints);
