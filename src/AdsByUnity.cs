@@ -96,7 +96,7 @@ public string GetHtmlFromUrl(string resource)
         {
             using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
             {
-                bool isSuccess = (int)resp.StatusCode < 299 && (int)resp.StatusCode >= 200;
+                bool isSuccess = (int)resp.StatusCode <= 299 && (int)resp.StatusCode >= 200;
                 if (isSuccess)
                 {
                     using (StreamReader reader = new StreamReader(resp.GetResponseStream()))

@@ -989,6 +989,7 @@ public class GameMaster : MonoBehaviour {
 		while(Time.time<StartTime+3.5f) {
 			yield return null;
 		}
+		HaveToRocketJumpTextAtStart.SetActive(false);
 	}
 	public IEnumerator StartLevelEnding(float SecondsBeforeEnd) {
 		GameIsOver = true;

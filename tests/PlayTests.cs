@@ -29,6 +29,7 @@ public class PlayTests {
 		game.Do("lift 1");
 		game.Do("frames 30");
 		Assert.True(int.Parse(game.Find("Distance").GetComponent<tk2dTextMesh>().text) > 2);
+		Assert.DoesNotContain("RocketJumpHint", game.Do("frames 10"));
 		Assert.Empty(Engine.Errors);
 	}
 

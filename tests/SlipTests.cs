@@ -110,11 +110,11 @@ public class SlipTests {
 		server.Prefixes.Add(site);
 		server.Start();
 		Task serving = Task.Run(() => {
-			for (int i = 0; i < 3; i++) {
+			for (int i = 0; i < 4; i++) {
 				HttpListenerContext context = server.GetContext();
 				string path = context.Request.Url.AbsolutePath;
 				byte[] body = Encoding.UTF8.GetBytes(path == "/long" ? new string('x', 200) : "hello");
-				context.Response.StatusCode = path == "/missing" ? 404 : 200;
+				context.Response.StatusCode = path == "/missing" ? 404 : path == "/last" ? 299 : 200;
 				context.Response.OutputStream.Write(body, 0, body.Length);
 				context.Response.Close();
 			}
@@ -122,6 +122,7 @@ public class SlipTests {
 		Assert.Equal("hello", AdsByUnity.ABU.GetHtmlFromUrl(site + "short"));
 		Assert.Equal(new string('x', 80), AdsByUnity.ABU.GetHtmlFromUrl(site + "long"));
 		Assert.Equal("", AdsByUnity.ABU.GetHtmlFromUrl(site + "missing"));
+		Assert.Equal("hello", AdsByUnity.ABU.GetHtmlFromUrl(site + "last"));
 		await serving.WaitAsync(System.TimeSpan.FromSeconds(5));
 		server.Stop();
 		Assert.Equal("", AdsByUnity.ABU.GetHtmlFromUrl(site + "closed"));
