@@ -16,6 +16,7 @@ public class Game {
 		public GameObject Object;
 		public MonoBehaviour Target;
 		public string Method;
+		public GameObject[] Toggles;
 	}
 
 	public readonly List<ButtonInfo> Buttons = new List<ButtonInfo>();
@@ -35,7 +36,7 @@ public class Game {
 		Application.platform = platform;
 		Engine.RegisterLevel("Main", () => {
 			Buttons.Clear();
-			Panels.Clear();
+			Panels.RemoveAll(p => !p);
 			new MainScene(this).Build();
 		});
 		Engine.LoadLevel("Main");
@@ -75,6 +76,10 @@ public class Game {
 				}
 				Engine.Call(button.Target, "PlayButtonDownSound");
 				Engine.Call(button.Target, button.Method);
+				// A toggle button flips which of its on/off pair shows.
+				foreach (GameObject state in button.Toggles) {
+					state.SetActive(!state.activeSelf);
+				}
 				break;
 			case "key":
 				Engine.PressKey(Key(word[1]));

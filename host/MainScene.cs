@@ -45,9 +45,9 @@ public class MainScene {
 		return mesh;
 	}
 
-	GameObject Button(string name, GameObject panel, MonoBehaviour target, string method) {
+	GameObject Button(string name, GameObject panel, MonoBehaviour target, string method, params GameObject[] toggles) {
 		GameObject button = Make(name + "Button", panel);
-		Game.Buttons.Add(new Game.ButtonInfo { Name = name, Object = button, Target = target, Method = method });
+		Game.Buttons.Add(new Game.ButtonInfo { Name = name, Object = button, Target = target, Method = method, Toggles = toggles });
 		return button;
 	}
 
@@ -406,8 +406,8 @@ public class MainScene {
 		toggles.SoundsStartInactive = Panel("SoundsOff", options);
 		toggles.MusicStartActive = Panel("MusicOn", options);
 		toggles.MusicStartInactive = Panel("MusicOff", options);
-		Button("Sounds", options, gm, "TurnSoundsOnOff");
-		Button("Music", options, gm, "TurnMusicOnOff");
+		Button("Sounds", options, gm, "TurnSoundsOnOff", toggles.SoundsStartActive, toggles.SoundsStartInactive);
+		Button("Music", options, gm, "TurnMusicOnOff", toggles.MusicStartActive, toggles.MusicStartInactive);
 		Button("Controls", options, gm, "ToControlsMenu");
 		Button("Back", options, gm, "ToMainMenu");
 

@@ -72,8 +72,8 @@ public class MenuTests {
 	public void SoundAndMusicSettingsLastFromRunToRun() {
 		Game game = new Game();
 		game.Do("press Options");
-		game.Do("press Sounds");
-		game.Do("press Music");
+		Assert.Contains("showing: OptionsMenu, SoundsOff, MusicOn\n", game.Do("press Sounds"));
+		Assert.Contains("showing: OptionsMenu, SoundsOff, MusicOff\n", game.Do("press Music"));
 		Assert.True(PlayerPrefsX.GetBool("SoundsMuted"));
 		Assert.True(PlayerPrefsX.GetBool("MusicMuted"));
 		game.Do("press Play");
@@ -81,7 +81,7 @@ public class MenuTests {
 		game = new Game(keepPrefs: true);
 		Assert.Equal(0, game.Count("sound: "));
 		Assert.Contains("showing: OptionsMenu, SoundsOff, MusicOff\n", game.Do("press Options"));
-		game.Do("press Music");
+		Assert.Contains("showing: OptionsMenu, SoundsOff, MusicOn\n", game.Do("press Music"));
 		Assert.False(PlayerPrefsX.GetBool("MusicMuted"));
 		AudioController.AC.SetSoundFXVolume(0.3f);
 		Assert.All(AudioController.AC.GetComponents<AudioSource>(), s => Assert.Equal(0.3f, s.volume));
@@ -200,18 +200,17 @@ public class MenuTests {
 	public void RestartGoesToTheMenuOrStraightIntoPlay() {
 		Game game = TestGame.Playing();
 		game.Do("press Pause");
-		game.Do("press Retry");
+		Assert.Contains("showing: HUD, Controls1, RocketJumpHint\n", game.Do("press Retry"));
 		Assert.Equal(1, game.Count("scene load: Main"));
-		game.Do("frames 1");
-		Assert.Contains("showing: HUD, Controls1, RocketJumpHint\n", game.Screen());
 		Assert.True(GameMaster.GM.GetLevelStarted());
 		Assert.False(PlayerPrefsX.GetBool("RetryWithoutMenu"));
 		game.Do("press Pause");
-		game.Do("press Menu");
-		game.Do("frames 1");
-		Assert.Contains("showing: MainMenu\n", game.Screen());
+		Assert.Contains("showing: MainMenu\n", game.Do("press Menu"));
 		Assert.False(GameMaster.GM.GetLevelStarted());
 		Assert.Equal(0, game.Count("ad shown"));
+		Assert.Contains("showing: HUD, Controls1, RocketJumpHint\n", game.Do("press Play"));
+		Assert.True(GameMaster.GM.HeroScript.gameObject.activeSelf);
+		Assert.Contains("Timer: 00:02\n", game.Do("frames 60"));
 	}
 
 	[Fact]
