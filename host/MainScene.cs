@@ -148,7 +148,7 @@ public class MainScene {
 			e.AddComponent<AddRandomMovementForceOccasionally>();
 			return e;
 		});
-		EnemyPool spiders = Pool("SpiderPool", 2, p => {
+		EnemyPool spiders = Pool("SpiderPool", 3, p => {
 			GameObject e = EnemyObject("Spider", p, 12, 300);
 			e.GetComponent<Enemy>().IsSpiderMom = true;
 			e.GetComponent<Enemy>().SoundPitchDifference = 0.7f;
@@ -161,7 +161,7 @@ public class MainScene {
 			spawn.EnemiesToSpawn = 3;
 			return e;
 		});
-		EnemyPool rollers = Pool("RollingPool", 2, p => {
+		EnemyPool rollers = Pool("RollingPool", 3, p => {
 			GameObject e = EnemyObject("RollingTerror", p, 10, 200);
 			e.GetComponent<Enemy>().IsRollingTerror = true;
 			e.GetComponent<DamagePlayerOnCollision>().FireDamage = true;
@@ -193,7 +193,8 @@ public class MainScene {
 			b.AddComponent<SortingLayerForeGround>();
 		}
 
-		// The level: two pieces a zone, each with a ground, two segments and one fixture
+		// The level: four pieces a zone, so that no piece in view is moved on, each with a ground, two
+		// segments and one fixture
 		GameObject levelObject = Make("LevelCreator");
 		LevelCreator level = levelObject.AddComponent<LevelCreator>();
 		level.CamControllerScript = camControl;
@@ -209,7 +210,7 @@ public class MainScene {
 		GameObject[][] zones = new GameObject[6][];
 		string[] zoneNames = { "Dirt1", "Dirt2", "Stone1", "Stone2", "Rlyeh1", "Rlyeh2" };
 		for (int z = 0; z < 6; z++) {
-			zones[z] = Many(2, p => {
+			zones[z] = Many(4, p => {
 				GameObject piece = Make(zoneNames[z] + "Piece" + (p + 1), levelObject);
 				Box(Make("Ground", piece, 0, -1, "Ground", "Ground"), 63.5f, 2);
 				LevelPiece levelPiece = piece.AddComponent<LevelPiece>();
@@ -224,7 +225,7 @@ public class MainScene {
 				Placer(b, 5, 1.5f, rollers);
 				BoxPlacer(b, 15, 0.5f, boxPool);
 				levelPiece.segmentOptions = new[] { a, b };
-				Collider2D link = Fixture((2 * z + p) % 8, piece, bats);
+				Collider2D link = Fixture((4 * z + p) % 8, piece, bats);
 				if (firstRopeLink == null) {
 					firstRopeLink = link;
 				}
@@ -464,7 +465,9 @@ public class MainScene {
 		voices.AddComponent<AudioBetweenScenes>();
 		GameObject musicObject = Make("MusicPlayer");
 		AudioMixer mixer = new AudioMixer { name = "MusicMixer" };
-		Sound(musicObject, "Music").outputAudioMixerGroup = new AudioMixerGroup { name = "Music", audioMixer = mixer };
+		AudioSource musicSource = Sound(musicObject, "Music");
+		musicSource.outputAudioMixerGroup = new AudioMixerGroup { name = "Music", audioMixer = mixer };
+		musicSource.playOnAwake = true;
 		MusicPlayer music = musicObject.AddComponent<MusicPlayer>();
 		music.NormalMusicSnapshot = new AudioMixerSnapshot { name = "Normal", audioMixer = mixer };
 		music.LevelEndingSnapshot = new AudioMixerSnapshot { name = "LevelEnding", audioMixer = mixer };
@@ -570,10 +573,13 @@ public class MainScene {
 			GameObject lava = Make("Lava", piece, 25, 0.25f, null, "Ground");
 			Box(lava, 6, 0.5f);
 			lava.AddComponent<KillPlayerOnCollision>().FireDamage = true;
+			DamageEnemyOnCollision burn = lava.AddComponent<DamageEnemyOnCollision>();
+			burn.Damage = 4;
+			burn.FireDamage = true;
 		}
 		else {
 			GameObject chopper = Make("Chopper", piece, 0, 12);
-			Sound(chopper, "Chopper");
+			Sound(chopper, "Chopper").playOnAwake = true;
 			chopper.AddComponent<Chopper>();
 		}
 		return null;

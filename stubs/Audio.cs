@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's audio (AudioSource, AudioClip, and UnityEngine.Audio's mixer,
-// groups and snapshots): plain. There is no sound device: each unmuted Play is printed by its clip's name.
+// groups and snapshots): plain. There is no sound device: a source is printed by its clip's name
+// when it starts to be heard, played unmuted or unmuted while playing.
 using UnityEngine.Audio;
 
 namespace UnityEngine {
@@ -13,21 +14,36 @@ namespace UnityEngine {
 
 	public class AudioSource : Behaviour {
 		float vol = 1f;
+		bool muted;
 		public AudioClip clip;
 		public float pitch = 1f;
-		public bool mute;
+		// Starts the source when its object wakes; the engine prints it once that object's Starts have run.
+		public bool playOnAwake;
 		public AudioMixerGroup outputAudioMixerGroup;
-		public bool isPlaying { get; private set; }
+		public bool isPlaying { get; internal set; }
 
 		public float volume {
 			get { return vol; }
 			set { vol = Mathf.Clamp(value, 0, 1); }
 		}
+		public bool mute {
+			get { return muted; }
+			set {
+				bool heard = isPlaying && !muted;
+				muted = value;
+				if (!heard && isPlaying && !muted) {
+					Heard();
+				}
+			}
+		}
 		public void Play() {
 			isPlaying = true;
-			if (!mute) {
-				Engine.Print("sound: " + (clip != null ? clip.name : name));
+			if (!muted) {
+				Heard();
 			}
+		}
+		internal void Heard() {
+			Engine.Print("sound: " + (clip != null ? clip.name : name));
 		}
 		public void Stop() {
 			isPlaying = false;

@@ -17,11 +17,16 @@ namespace UnityEngine {
 		internal Vector2 force;
 		internal float torque;
 
+		// As in Unity, a force or torque added while the body's object is inactive is dropped.
 		public void AddForce(Vector2 f) {
-			force += f;
+			if (gameObject.activeInHierarchy) {
+				force += f;
+			}
 		}
 		public void AddTorque(float t) {
-			torque += t;
+			if (gameObject.activeInHierarchy) {
+				torque += t;
+			}
 		}
 	}
 
@@ -107,6 +112,7 @@ namespace UnityEngine {
 		static readonly bool[,] ignoredLayers = new bool[32, 32];
 		static readonly HashSet<(Collider2D, Collider2D)> ignoredPairs = new HashSet<(Collider2D, Collider2D)>();
 		static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+		static readonly List<(Collider2D, Collider2D)> parted = new List<(Collider2D, Collider2D)>();
 
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
 			if (layer1 < 0 || layer2 < 0) {
@@ -130,7 +136,17 @@ namespace UnityEngine {
 			Array.Clear(ignoredLayers, 0, ignoredLayers.Length);
 			ignoredPairs.Clear();
 			contacts.Clear();
+			parted.Clear();
 			gravity = new Vector2(0, -9.81f);
+		}
+
+		// An object switched off leaves the world: its contacts end at the next step, and begin anew
+		// once it is back, even within the same frame.
+		internal static void SwitchedOff() {
+			foreach ((Collider2D, Collider2D) pair in contacts.Where(p => !p.Item1.gameObject.activeInHierarchy || !p.Item2.gameObject.activeInHierarchy).ToList()) {
+				contacts.Remove(pair);
+				parted.Add(pair);
+			}
 		}
 
 		static bool Ignored(Collider2D a, Collider2D b) {
@@ -179,7 +195,8 @@ namespace UnityEngine {
 			}
 
 			List<(Collider2D, Collider2D)> began = new List<(Collider2D, Collider2D)>();
-			List<(Collider2D, Collider2D)> ended = contacts.Where(p => !colliders.Contains(p.Item1) || !colliders.Contains(p.Item2)).ToList();
+			List<(Collider2D, Collider2D)> ended = contacts.Where(p => !colliders.Contains(p.Item1) || !colliders.Contains(p.Item2)).Concat(parted).ToList();
+			parted.Clear();
 			for (int i = 0; i < colliders.Count; i++) {
 				for (int j = i + 1; j < colliders.Count; j++) {
 					Collider2D a = colliders[i];

@@ -83,6 +83,7 @@ public class MenuTests {
 		Assert.Contains("showing: OptionsMenu, SoundsOff, MusicOff\n", game.Do("press Options"));
 		Assert.Contains("showing: OptionsMenu, SoundsOff, MusicOn\n", game.Do("press Music"));
 		Assert.False(PlayerPrefsX.GetBool("MusicMuted"));
+		Assert.Equal(1, game.Count("sound: Music"));
 		AudioController.AC.SetSoundFXVolume(0.3f);
 		Assert.All(AudioController.AC.GetComponents<AudioSource>(), s => Assert.Equal(0.3f, s.volume));
 	}

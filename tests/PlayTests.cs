@@ -89,6 +89,11 @@ public class PlayTests {
 		Assert.True(near.GetComponent<Rigidbody2D>().velocity.x > 0);
 		Assert.True(box.GetComponent<Rigidbody2D>().velocity.x < 0);
 		Assert.True(TestGame.Torso.velocity.y > 0);
+		GameMaster.GM.RocketSpawnerScript.StartRocketExplosion(new Vector3(-2, 0.5f, 0));
+		GameMaster.GM.SupplyBoxObjectPool.SetObject(new Vector2(20, 0.5f), false);
+		game.Do("frames 5");
+		Rigidbody2D waited = GameMaster.GM.SupplyBoxObjectPool.SupplyBoxScripts.First(b => b.transform.position.x == 20).GetComponent<Rigidbody2D>();
+		Assert.Equal(Vector2.zero, waited.velocity);
 	}
 
 	[Fact]
@@ -153,7 +158,7 @@ public class PlayTests {
 	[Fact]
 	public void BumperPushesTheHeroRight() {
 		Game game = TestGame.Playing();
-		GameObject piece = game.Find("Stone1Piece2");
+		GameObject piece = game.Find("Dirt2Piece2");
 		piece.transform.position = new Vector3(-26.5f, 0, 0);
 		piece.SetActive(true);
 		game.Do("frames 2");
@@ -165,7 +170,7 @@ public class PlayTests {
 		Game game = TestGame.Playing();
 		game.Do("key O");
 		GameMaster.GM.AddBeesKilledStat(2);
-		GameObject piece = game.Find("Stone2Piece1");
+		GameObject piece = game.Find("Dirt2Piece3");
 		piece.transform.position = new Vector3(-25, 0, 0);
 		piece.SetActive(true);
 		game.Do("frames 5");

@@ -26,6 +26,7 @@ public class WorldTests {
 		Enemy bat = FromPool("BatPool", 10, 6);
 		Enemy roller = FromPool("RollingPool", 25, 1);
 		Enemy spiderling = FromPool("SpiderlingPool", -5, 1);
+		spider.GetComponent<AddJumpForceOccasionally>().MoveHorizontallyTowardsPlayer = false;
 		game.Do("frames 50");
 		Assert.True(machete.transform.position.x < 14);
 		Assert.NotEqual(Vector2.zero, bat.GetComponent<Rigidbody2D>().velocity);
@@ -48,9 +49,9 @@ public class WorldTests {
 	public void FixturesHoverFollowRoutesSpawnAndLaunch() {
 		Game game = TestGame.Playing();
 		GameObject floater = Piece(game, "Dirt1Piece2", 30).GetComponentsInChildren<EnemyHoverer>()[0].gameObject;
-		GameObject drone = Piece(game, "Dirt2Piece1", 20).GetComponentsInChildren<FollowWayPoints>()[0].gameObject;
-		GameObject launcher = Piece(game, "Dirt2Piece2", -10).GetComponentsInChildren<ProjectileLauncher>()[0].gameObject;
-		Piece(game, "Stone1Piece1", 5);
+		GameObject drone = Piece(game, "Dirt1Piece3", 20).GetComponentsInChildren<FollowWayPoints>()[0].gameObject;
+		GameObject launcher = Piece(game, "Dirt1Piece4", -10).GetComponentsInChildren<ProjectileLauncher>()[0].gameObject;
+		Piece(game, "Dirt2Piece1", 5);
 		int batsBefore = Object.FindObjectsOfType<Enemy>().Count(e => e.IsBat);
 		game.Do("frames 1");
 		float floaterY = floater.transform.position.y;
@@ -156,6 +157,29 @@ public class WorldTests {
 		TestGame.Torso.transform.position = new Vector3(830, 5, 0);
 		game.Do("frames 1");
 		Assert.NotEqual(start, game.Find("BackgroundColour").GetComponent<tk2dSprite>().color);
+	}
+
+	[Fact]
+	public void GroundStaysUnderTheHeroWellPast200Metres() {
+		Game game = TestGame.Playing();
+		TestGame.Torso.isKinematic = true;
+		for (float x = 0; x < 300; x += 0.5f) {
+			TestGame.Torso.transform.position = new Vector3(x, 1, 0);
+			game.Frames(1);
+			Assert.Contains(Object.FindObjectsOfType<BoxCollider2D>(), c => c.tag == "Ground" && Mathf.Abs(c.transform.position.x - x) <= c.size.x / 2);
+		}
+	}
+
+	[Fact]
+	public void AnEnemyThatTouchesTheLavaBurns() {
+		Game game = TestGame.Playing();
+		GameObject lava = Piece(game, "Dirt2Piece3", 20).GetComponentsInChildren<KillPlayerOnCollision>()[0].gameObject;
+		Enemy machete = game.PlaceMachete(lava.transform.position.x, 4);
+		machete.GetComponent<AddForceTowardsPlayerOccasionally>().enabled = false;
+		game.Do("frames 30");
+		Assert.Equal(4, machete.HitPoints);
+		Assert.True(game.Find("BurnPool").transform.Cast<Transform>().First().gameObject.activeSelf);
+		Assert.Equal(1, game.Count("sound: Burn"));
 	}
 
 	[Fact]
@@ -317,9 +341,11 @@ public class WorldTests {
 	[Fact]
 	public void ChopperSoundsByDistance() {
 		Game game = TestGame.Playing();
-		GameObject piece = Piece(game, "Stone2Piece2", 20);
+		GameObject piece = Piece(game, "Dirt2Piece4", 20);
 		AudioSource sound = piece.GetComponentsInChildren<Chopper>()[0].GetComponent<AudioSource>();
 		game.Do("frames 2");
+		Assert.True(sound.isPlaying);
+		Assert.Equal(1, game.Count("sound: Chopper"));
 		float distance = Vector2.Distance(sound.transform.position, TestGame.Torso.transform.position);
 		Assert.Equal(1 - distance / 50, sound.volume, 2);
 		piece.transform.position = new Vector3(80, 0, 0);
