@@ -14,7 +14,9 @@ public class Achievements : MonoBehaviour {
 
 		if(ACH != null) {
 
+			// The newer copy takes over from the older one.
 			Destroy(ACH);
+			ACH = this;
 
 		} else {
 

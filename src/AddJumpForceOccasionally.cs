@@ -72,8 +72,8 @@ public class AddJumpForceOccasionally : MonoBehaviour {
 				
 			
 
-				// This scaling compounds on every jump, so AddedForce drifts away from its
-				// Inspector value over time.
+				// Each jump varies by up to 10% from the set force, which is put back after it.
+				float SetForce = AddedForce;
 				AddedForce *= Random.Range(0.9f, 1.1f);
 				
 				// Scaled by mass so heavier bodies reach a similar height; AddedForce is negative
@@ -117,6 +117,7 @@ public class AddJumpForceOccasionally : MonoBehaviour {
 					}
 				
 				
+				AddedForce = SetForce;
 				// Cleared so no further jump happens until a collision with ground sets it again.
 				IsOnGround = false;
 					

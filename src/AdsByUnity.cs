@@ -9,11 +9,11 @@ public class AdsByUnity : MonoBehaviour {
 
 	void Awake () {
 		
-		// A second copy destroys only the existing instance's component, and the static reference
-		// keeps pointing at it.
+		// A second copy destroys the existing instance's component and takes over from it.
 		if(ABU != null) {
 			
 			Destroy(ABU);
+			ABU = this;
 			
 		} else {
 			

@@ -73,7 +73,9 @@ public class AudioController : MonoBehaviour {
 				
 				if(AC != null) {
 						
+						// The newer copy takes over from the older one.
 						Destroy(AC);
+						AC = this;
 						
 				} else {
 						

@@ -28,7 +28,9 @@ public class BonusMessageHandler : MonoBehaviour
 	{
 		if (BMH != null)
 		{
+			// The newer copy takes over from the older one.
 			Destroy(BMH);
+			BMH = this;
 		}
 		else
 		{
@@ -102,9 +104,7 @@ public class BonusMessageHandler : MonoBehaviour
 			StartCoroutine( DisplayTextMesh( msg, NextTextMeshIndex, position, false ));
 		}
 
-		// The index advances twice per message, so only every other mesh is used (0, 2, 4 and so
-		// on). With an odd count the wrap still lands back on 0.
-		SetNextTextMeshIndex();
+		// The index advances once per message, so the meshes take turns.
 		SetNextTextMeshIndex();
 	}
 

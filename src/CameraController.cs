@@ -117,9 +117,10 @@ public class CameraController : MonoBehaviour
 	void FollowMovement()
 	{
 		// The offset keeps the hero left of the screen centre, 8 units behind the point the camera
-		// centres on.
-		Vector3 viewportPoint = Cam.WorldToViewportPoint(ObjectToFollow.transform.position + CamFollowOffset);
-		Vector3 delta  = ObjectToFollow.transform.position + CamFollowOffset - Cam.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, viewportPoint.z));
+		// centres on. The end-of-level zoom follows the character it was given.
+		GameObject followed = LevelEndingZoomActivated ? LevelEndZoomTarget : ObjectToFollow;
+		Vector3 viewportPoint = Cam.WorldToViewportPoint(followed.transform.position + CamFollowOffset);
+		Vector3 delta  = followed.transform.position + CamFollowOffset - Cam.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, viewportPoint.z));
 		
 		Vector3 destination = Tr.position + new Vector3(delta.x, delta.y, 0);
 		
@@ -154,6 +155,11 @@ public class CameraController : MonoBehaviour
 			{
 				CamScript.ZoomFactor = Mathf.SmoothDamp( CamScript.ZoomFactor, 0.9f, ref ZoomVelocity, ZoomDampTime ) ;
 			}
+			// un-zoom, only when no zoom-in above has used the smoothing this step
+			else if ( CamScript.ZoomFactor != 1f )
+			{
+				CamScript.ZoomFactor = Mathf.SmoothDamp( CamScript.ZoomFactor, 1f, ref ZoomVelocity, ZoomDampTime ) ;
+			}
 			
 			
 			
@@ -174,13 +180,6 @@ public class CameraController : MonoBehaviour
 			
 			// A smooth time of 0 makes this an immediate snap to the destination.
 			Tr.position = Vector3.SmoothDamp( Tr.position, destination, ref velocity, 0f  );
-			
-			
-			// un-zoom
-			if ( CamScript.ZoomFactor != 1f )
-			{
-				CamScript.ZoomFactor = Mathf.SmoothDamp( CamScript.ZoomFactor, 1f, ref ZoomVelocity, ZoomDampTime ) ;
-			}
 		}
 	}
 

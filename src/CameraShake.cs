@@ -37,6 +37,12 @@ public class CameraShake : MonoBehaviour
       // The decay is subtracted once per frame, so a default shake (0.05 - 0.01) lasts about 5
       // frames no matter the frame rate.
       shake_intensity -= shake_decay;
+      // Once the shake has died out, the camera stands as it did when the shake began.
+      if (shake_intensity <= 0)
+      {
+        T.rotation = originRotation;
+        T.position = new Vector3(originPosition.x, originPosition.y, OriginalPos.z);
+      }
     }
   }
   

@@ -31,8 +31,8 @@ public class FollowWayPoints : MonoBehaviour
         Direction = new Vector2(Direction3D.x, Direction3D.y);
         rb.AddForce(Direction*Speed);
     }
-    // Update is called once per frame
-    void Update()
+    // A continuous force, so it is added once per physics step
+    void FixedUpdate()
     {
         AddSpeed();
     }

@@ -104,7 +104,9 @@ public class GameMaster : MonoBehaviour {
 	private void Awake () {
 		if (GM != null)
 		{
+			// The newer copy takes over from the older one.
 			GameObject.Destroy (GM);
+			GM = this;
 		}
 		else 
 		{

@@ -77,7 +77,8 @@ public class MoveHorizonBG : MonoBehaviour {
 			                         (CamT.position.y - OriginalPosY) / ParallaxOffsetY,
 			                         t.position.z);
 		}
-		else
+		// With both offsets zero the group stays where it is.
+		else if(ParallaxOffsetX != 0)
 		{
 			t.position = new Vector3((CamT.position.x - OriginalPosX) / ParallaxOffsetX,
 			                         t.position.y,

@@ -39,6 +39,8 @@ public class ParticlesPlayOnEnable : MonoBehaviour {
 	
 	void OnEnable()
 	{
+		// Time spent switched off is not simulated.
+		LastTime = Time.realtimeSinceStartup;
 		if(ParticleSystemObject)
 		{
 			ParticleSystemObject.enableEmission = true;

@@ -86,6 +86,15 @@ public class MenuTests {
 		Assert.Equal(1, game.Count("sound: Music"));
 		AudioController.AC.SetSoundFXVolume(0.3f);
 		Assert.All(AudioController.AC.GetComponents<AudioSource>(), s => Assert.Equal(0.3f, s.volume));
+		GameObject copy = new GameObject("AudioControllerCopy");
+		copy.SetActive(false);
+		for (int i = 0; i < 32; i++) {
+			copy.AddComponent<AudioSource>();
+		}
+		AudioController newer = copy.AddComponent<AudioController>();
+		copy.SetActive(true);
+		game.Do("frames 1");
+		Assert.True(AudioController.AC == newer);
 	}
 
 	[Fact]

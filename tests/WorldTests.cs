@@ -55,11 +55,13 @@ public class WorldTests {
 		int batsBefore = Object.FindObjectsOfType<Enemy>().Count(e => e.IsBat);
 		game.Do("frames 1");
 		float floaterY = floater.transform.position.y;
-		Assert.Equal(new Vector3(0, 5, 0).ToString(), drone.transform.position.ToString());
+		Assert.True((drone.transform.position - new Vector3(0, 5, 0)).magnitude < 0.05f);
 		Assert.Null(drone.transform.parent);
 		game.Do("frames 30");
 		Assert.NotEqual(floaterY, floater.transform.position.y);
 		Assert.True(drone.transform.position.x > 0.5f && drone.transform.position.y > 5.2f);
+		// A force of 10 on a mass of 1 for one second, whatever the frame rate.
+		Assert.Equal(10f, drone.GetComponent<Rigidbody2D>().velocity.magnitude, 0);
 		Assert.True(Object.FindObjectsOfType<Enemy>().Count(e => e.IsBat) > batsBefore);
 		game.Do("frames 40");
 		GameObject shot = launcher.transform.Cast<Transform>().First().gameObject;
@@ -293,7 +295,7 @@ public class WorldTests {
 		messages.PlaceNewMessage("HELLO", new Vector3(1, 2, 0));
 		messages.PlaceNewMessage("WOW", new Vector3(1, 2, 0), true);
 		tk2dTextMesh basic = game.Find("Bonus0").GetComponent<tk2dTextMesh>();
-		tk2dTextMesh special = game.Find("Bonus2").GetComponent<tk2dTextMesh>();
+		tk2dTextMesh special = game.Find("Bonus1").GetComponent<tk2dTextMesh>();
 		Assert.Equal("HELLO", basic.text);
 		Assert.Equal(messages.BasicColor, basic.color);
 		Assert.Equal(messages.SpecialColor, special.color);
@@ -324,6 +326,11 @@ public class WorldTests {
 		float before = splatter.time;
 		game.Do("frames 30");
 		Assert.Equal(before + 1f, splatter.time, 2);
+		splatter.gameObject.SetActive(false);
+		game.Do("frames 30");
+		splatter.gameObject.SetActive(true);
+		game.Do("frames 1");
+		Assert.Equal(before + 1f + 1 / 30f, splatter.time, 2);
 		Transform resume = game.Find("ResumeButton").transform;
 		float scale = resume.localScale.x;
 		game.Do("frames 5");
