@@ -16,14 +16,9 @@ public class Achievements : MonoBehaviour {
 
 			// The newer copy takes over from the older one.
 			Destroy(ACH);
-			ACH = this;
 
-		} else {
-
-			ACH = this;
-
-			
 		}
+		ACH = this;
 
 	}
 

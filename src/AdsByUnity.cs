@@ -13,14 +13,9 @@ public class AdsByUnity : MonoBehaviour {
 		if(ABU != null) {
 			
 			Destroy(ABU);
-			ABU = this;
-			
-		} else {
-			
-			ABU = this;
-			
 			
 		}
+		ABU = this;
 		
 		
 		// Precaching and the game ID setup only run where ads are supported, and the ID is only

@@ -75,14 +75,9 @@ public class AudioController : MonoBehaviour {
 						
 						// The newer copy takes over from the older one.
 						Destroy(AC);
-						AC = this;
-						
-				} else {
-						
-						AC = this;
-						
 						
 				}
+				AC = this;
 				
 				// Sources are resolved in Awake so MuteSoundFX and the Play methods work from the
 				// first Start onward.

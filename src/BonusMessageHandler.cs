@@ -30,12 +30,8 @@ public class BonusMessageHandler : MonoBehaviour
 		{
 			// The newer copy takes over from the older one.
 			Destroy(BMH);
-			BMH = this;
 		}
-		else
-		{
-			BMH = this;
-		}
+		BMH = this;
 
 		// All text meshes start hidden, and the scale of the first one becomes the base scale for
 		// every message, so the array must not be empty.

@@ -106,12 +106,8 @@ public class GameMaster : MonoBehaviour {
 		{
 			// The newer copy takes over from the older one.
 			GameObject.Destroy (GM);
-			GM = this;
 		}
-		else 
-		{
-			GM = this;
-		}
+		GM = this;
 		// A flag stored on the previous run decides whether Start skips the main menu and begins
 		// at once.
 		if (PlayerPrefs.HasKey("RetryWithoutMenu")) {

@@ -21,12 +21,6 @@ public class ParticlesPlayOnEnable : MonoBehaviour {
 		}
 	}
 
-	void Start()
-	{
-		LastTime = Time.realtimeSinceStartup;
-
-	}
-
 	void Update() {
 		if(ParticleSystemObject)
 		{
