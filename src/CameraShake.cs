@@ -7,6 +7,7 @@ public class CameraShake : MonoBehaviour
   private Quaternion originRotation;
   private float shake_decay;
   private float shake_intensity;
+  private bool shaken;
 	private Vector3 originRotationVector = Vector3.zero;
 
 	public tk2dCamera CamScript;
@@ -37,12 +38,14 @@ public class CameraShake : MonoBehaviour
       // The decay is subtracted once per frame, so a default shake (0.05 - 0.01) lasts about 5
       // frames no matter the frame rate.
       shake_intensity -= shake_decay;
-      // Once the shake has died out, the camera stands as it did when the shake began.
-      if (shake_intensity <= 0)
-      {
-        T.rotation = originRotation;
-        T.position = new Vector3(originPosition.x, originPosition.y, OriginalPos.z);
-      }
+      shaken = true;
+    }
+    else if (shaken)
+    {
+      // The Update after the last jittered frame stands the camera as it did when the shake began.
+      shaken = false;
+      T.rotation = originRotation;
+      T.position = new Vector3(originPosition.x, originPosition.y, OriginalPos.z);
     }
   }
   

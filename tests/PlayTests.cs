@@ -62,11 +62,13 @@ public class PlayTests {
 		Assert.Equal(270f, GameMaster.GM.HeroWeaponScript.transform.eulerAngles.z, 1);
 		game.Do("frames 5");
 		game.Do("touch 1 300 300");
-		game.Do("lift 1");
 		float zoomBefore = zoom.ZoomFactor;
+		game.Do("lift 1");
+		Assert.NotEqual(0f, zoom.transform.eulerAngles.z);
 		game.Do("frames 1");
 		Assert.Equal(1, game.Count("sound: RocketExplosion"));
 		Assert.True(zoom.ZoomFactor > zoomBefore);
+		Assert.Equal(0f, zoom.transform.eulerAngles.z);
 		game.Do("frames 10");
 		Assert.True(TestGame.Torso.transform.position.y > 4);
 	}
