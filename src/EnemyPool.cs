@@ -69,12 +69,12 @@ public class EnemyPool : MonoBehaviour
     					// EnemyRigidBodies must line up index by index with EnemyObjects.
     					Rigidbody2D relevantRb = EnemyRigidBodies[i];
     					
-    					Vector3 bulletTransform = (EnemyObjects[i].transform.position - explosionCentrePoint).normalized;
-    					Vector2 direction = new Vector2(bulletTransform.x, bulletTransform.y);
+    					Vector3 direction = (EnemyObjects[i].transform.position - explosionCentrePoint).normalized;
+    					Vector2 forceDirection = new Vector2(direction.x, direction.y);
     					
     					// The force is multiplied by mass so every enemy gets the same change in
     					// speed.
-    					relevantRb.AddForce(direction * 400 * relevantRb.mass );
+    					relevantRb.AddForce(forceDirection * 400 * relevantRb.mass );
     				}
 				}
             }

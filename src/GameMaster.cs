@@ -578,7 +578,7 @@ public class GameMaster : MonoBehaviour {
 	public bool GetLevelStarted() {
 		return LevelStarted;
 	}
-	public float GetreloadTime() {
+	public float GetReloadTime() {
 		return ReloadTime;
 	}
 	public float GetRocketBlastRadius() {
@@ -642,7 +642,7 @@ public class GameMaster : MonoBehaviour {
 			}
 			else if (GetLevelUpType(CurrentXPLevel)==2) {
 				SetRocketsInMagazine(RocketsInMagazine+1);
-				RocketCounterScript.SelLevelUpRockets();
+				RocketCounterScript.SetLevelUpRockets();
 			}
 			else if (GetLevelUpType(CurrentXPLevel)==3) {
 				SupplyBoxObjectPool.AddSupplyBoxOnLevelUp();

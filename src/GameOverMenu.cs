@@ -79,22 +79,22 @@ public class GameOverMenu : MonoBehaviour {
 		}
 
 		// Any part outside 1..6 falls back to the Dirt1 comments.
-		string[] commentTranslation = CommentsDirt1;
+		string[] comments = CommentsDirt1;
 		int part = GameMaster.GM.GetWorldPartReached ();
 		if(part == 1){
-			commentTranslation = CommentsDirt1;
+			comments = CommentsDirt1;
 		}else if(part == 2){
-			commentTranslation = CommentsDirt2;
+			comments = CommentsDirt2;
 		}else if(part == 3){
-			commentTranslation = CommentsCavern1;
+			comments = CommentsCavern1;
 		}else if(part == 4){
-			commentTranslation = CommentsCavern2;
+			comments = CommentsCavern2;
 		}else if(part == 5){
-			commentTranslation = CommentsRlyeh1;
+			comments = CommentsRlyeh1;
 		}else if(part == 6){
-			commentTranslation = CommentsRlyeh2;
+			comments = CommentsRlyeh2;
 		}
-		CommentText.text = commentTranslation[Random.Range(0,commentTranslation.Length)];
+		CommentText.text = comments[Random.Range(0,comments.Length)];
 	}
 
 

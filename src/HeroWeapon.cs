@@ -9,7 +9,7 @@ public class HeroWeapon : MonoBehaviour {
 	public GameObject  RocketSpawnPoint;
 	private float SecondsBetweenRockets= 0.5f;
 	int RocketsFiredFromCurrentMagazine= 0;
-	float RocketCounter = 0;
+	float SecondsSinceLastRocket = 0;
 	public RocketSpawner RocketSpawnerScript;
 	public Joystick JoystickLeftScript;
 	public Joystick JoystickRightScript;
@@ -76,27 +76,27 @@ public class HeroWeapon : MonoBehaviour {
 	}
 
 	void RocketLaunchCounter () {
-		if(RocketCounter < GameMaster.GM.GetreloadTime()){
-			RocketCounter += Time.deltaTime;
+		if(SecondsSinceLastRocket < GameMaster.GM.GetReloadTime()){
+			SecondsSinceLastRocket += Time.deltaTime;
 		}else{
-			bool jujuBoomI = false;
+			bool shootingTouchFound = false;
 			foreach (Touch touch in Input.touches) {
 				// Left-side control fires for a touch in the left half, right-side control for one
 				// in the right half.
 				if (JoystickScriptAsButton == JoystickLeftScript){ 
 					if (touch.position.x < Screen.width / 2){
-						jujuBoomI = true;
+						shootingTouchFound = true;
 						continue;
 					}
 				}
 				if (JoystickScriptAsButton == JoystickRightScript) { 
 					if (touch.position.x > Screen.width / 2){
-						jujuBoomI = true;
+						shootingTouchFound = true;
 					}
 				}
 			}
 
-			if (jujuBoomI) {
+			if (shootingTouchFound) {
 				if(ReloadPauseOn){
 					ReloadPauseOn = false;
 					// The first shot after a reload restores the short 0.1 s interval between
@@ -104,7 +104,7 @@ public class HeroWeapon : MonoBehaviour {
 					GameMaster.GM.SetReloadTime(0.1f);
 				}
 				RocketSpawnerScript.LaunchRocket(transform.right);
-				RocketCounter = 0;
+				SecondsSinceLastRocket = 0;
 				RocketsFiredFromCurrentMagazine ++;
 				// Emptying the magazine sets the 0.8 s reload and hides the rocket icons until the
 				// next shot.

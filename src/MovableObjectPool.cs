@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class MovableObjectPool : MonoBehaviour {
 
-	private GameObject[] MovebleObjects;
-	private int MovebleObjectIndex;
+	private GameObject[] MovableObjects;
+	private int MovableObjectIndex;
 	
 	//Referenced by LevelController
 	public RandomlyTurnIntoSupplyBox[] SupplyBoxScripts;
@@ -18,19 +18,19 @@ public class MovableObjectPool : MonoBehaviour {
 
 	void SetStartVars(){
 
-		MovebleObjects = new GameObject[transform.childCount];
+		MovableObjects = new GameObject[transform.childCount];
 
 		int count = 0;
 		foreach(Transform ObjectT in transform)
 		{
-			MovebleObjects[count] = ObjectT.gameObject;
+			MovableObjects[count] = ObjectT.gameObject;
 			count++;
 		}
 
 		// Every pooled child starts inactive until SetObject hands it out.
-		for(int i = 0; i <= MovebleObjects.Length - 1; i++)
+		for(int i = 0; i <= MovableObjects.Length - 1; i++)
 		{
-			MovebleObjects[i].gameObject.SetActive(false);
+			MovableObjects[i].gameObject.SetActive(false);
 		}
 
 	}
@@ -53,16 +53,16 @@ public class MovableObjectPool : MonoBehaviour {
 	/// </summary>
 	public void PushEachActiveObjectInVicinity(Vector2 explosionCentre, float explosionReach)
 	{
-		for(int i = 0; i < MovebleObjects.Length; i++)
+		for(int i = 0; i < MovableObjects.Length; i++)
 		{
-			Vector2 objectXY = new Vector2(MovebleObjects[i].transform.position.x, MovebleObjects[i].transform.position.y);
+			Vector2 objectXY = new Vector2(MovableObjects[i].transform.position.x, MovableObjects[i].transform.position.y);
 
 			if(Vector2.Distance(objectXY, explosionCentre) < explosionReach)
-			if(MovebleObjects[i].GetComponent<Rigidbody2D>())
+			if(MovableObjects[i].GetComponent<Rigidbody2D>())
 			{
 				Vector3 explosionCentreV3 = new Vector3(explosionCentre.x, explosionCentre.y, 0);
-				Rigidbody2D Rb = MovebleObjects[i].GetComponent<Rigidbody2D>();
-				Vector3 direction = (MovebleObjects[i].transform.position - explosionCentreV3).normalized;
+				Rigidbody2D Rb = MovableObjects[i].GetComponent<Rigidbody2D>();
+				Vector3 direction = (MovableObjects[i].transform.position - explosionCentreV3).normalized;
 				Vector2 forceDirection = new Vector2(direction.x, direction.y);
 				Rb.AddForce(forceDirection * 200 * Rb.mass); //500 too strong, 200 too weak
 			}
@@ -82,32 +82,32 @@ public class MovableObjectPool : MonoBehaviour {
 	{
 		// An object already in play is pulled back and reused here, so the pool size limits how
 		// many can exist at once.
-		MovebleObjects[MovebleObjectIndex].gameObject.SetActive(false); //we turn off and on again so that the position can have some rigidbody-based smooth movement and roll just outside the level borders
+		MovableObjects[MovableObjectIndex].gameObject.SetActive(false); //we turn off and on again so that the position can have some rigidbody-based smooth movement and roll just outside the level borders
 		//all objects are destroyed when level is passed, so this is fine
 		
-		MovebleObjects[MovebleObjectIndex].gameObject.SetActive(true);
+		MovableObjects[MovableObjectIndex].gameObject.SetActive(true);
 
 		//Randomize the boxes' rotations if they are supposed to be rotated
 		if(randomizeRotation)
 		{
 			if(Random.Range(0, 2) == 1)
-			MovebleObjects[MovebleObjectIndex].transform.eulerAngles = new Vector3(0, 0, 90);
+			MovableObjects[MovableObjectIndex].transform.eulerAngles = new Vector3(0, 0, 90);
 			else
-			MovebleObjects[MovebleObjectIndex].transform.eulerAngles = new Vector3(0, 0, 0);
+			MovableObjects[MovableObjectIndex].transform.eulerAngles = new Vector3(0, 0, 0);
 		}
 
 		//Place it where it should
-		MovebleObjects[MovebleObjectIndex].transform.position = new Vector3(objectPosition.x, objectPosition.y, MovebleObjects[MovebleObjectIndex].transform.position.z);
+		MovableObjects[MovableObjectIndex].transform.position = new Vector3(objectPosition.x, objectPosition.y, MovableObjects[MovableObjectIndex].transform.position.z);
 	}
 
 	/// <summary>
 	/// Wraps to 0 after the last index; with 3 objects the order is 0,1,2,0.
 	/// </summary>
 	void SetNextIndex(){
-		if(MovebleObjectIndex < MovebleObjects.Length - 1)
-			MovebleObjectIndex ++;
+		if(MovableObjectIndex < MovableObjects.Length - 1)
+			MovableObjectIndex ++;
 		else
-			MovebleObjectIndex = 0;
+			MovableObjectIndex = 0;
 	}
 
 

@@ -8,7 +8,7 @@ public class RocketCounter : MonoBehaviour {
 	/// icons as that.
 	/// </summary>
 	public GameObject[] RocketIcons; // Only has same number as GM.RocketsInMagazine
-	public GameObject[] EmptyRocketIcons; // Has ALL icons regardless of GM.RocketsInMagazine // Checked as a sprite is put here, when leveling up - FunctionWhereThisMightChange: SelLevelUpRockets
+	public GameObject[] EmptyRocketIcons; // Has ALL icons regardless of GM.RocketsInMagazine // Checked as a sprite is put here, when leveling up - FunctionWhereThisMightChange: SetLevelUpRockets
 	int MaxRockets;
 	public ScaleUpEffect ScaleUpper;
 
@@ -17,7 +17,7 @@ public class RocketCounter : MonoBehaviour {
 
 	void Start () {
 
-		// MaxRockets is read once here and afterwards only grows in SelLevelUpRockets.
+		// MaxRockets is read once here and afterwards only grows in SetLevelUpRockets.
 		MaxRockets = GameMaster.GM.GetRocketsInMagazine ();
 		
 		SetVisibleRocketIcons (MaxRockets);
@@ -64,7 +64,7 @@ public class RocketCounter : MonoBehaviour {
 	/// MaxRockets is used as the index before it is incremented, so it must stay below
 	/// EmptyRocketIcons.Length.
 	/// </summary>
-	public void SelLevelUpRockets () {
+	public void SetLevelUpRockets () {
 
 		EmptyRocketIcons [MaxRockets].SetActive (true);
 		EmptyRocketIcons [MaxRockets].transform.localPosition = PositionChangeBetweenIcons * MaxRockets;
