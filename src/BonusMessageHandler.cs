@@ -61,7 +61,7 @@ public class BonusMessageHandler : MonoBehaviour
 		// Set rotation and position of textmesh. Needs to be done each time, as
 		// textmesh can be shifted by the cam shake if that effect is currently active
 		BonusTextMeshes[thisTextMeshIndex].transform.rotation = Quaternion.identity;
-		BonusTextMeshes[thisTextMeshIndex].transform.position = position + new Vector3(0,0,0);
+		BonusTextMeshes[thisTextMeshIndex].transform.position = position;
 		
 		// Set the text of the textmesh
 		BonusTextMeshes[thisTextMeshIndex].text = msg;

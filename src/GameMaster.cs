@@ -413,11 +413,11 @@ public class GameMaster : MonoBehaviour {
 		else if (CurrentXPLevel>1) {
 			// Fill is progress inside the current level. For example, at level 2 with 5,900
 			// experience: (5900 - 3363) / (8445 - 3363) ≈ 0.5, so the bar is half full.
-			expBarScale = ((float)CurrentExperience-(float)LevelExperienceLimits[CurrentXPLevel-2])/((float)LevelExperienceLimits[CurrentXPLevel-1]-(float)LevelExperienceLimits[CurrentXPLevel-2]);
+			expBarScale = ((float)CurrentExperience-LevelExperienceLimits[CurrentXPLevel-2])/(LevelExperienceLimits[CurrentXPLevel-1]-LevelExperienceLimits[CurrentXPLevel-2]);
 		}
 		else {
 			// Level 1 has no lower threshold, so its fill is measured from zero.
-			expBarScale = (float)CurrentExperience/(float)LevelExperienceLimits[0];
+			expBarScale = (float)CurrentExperience/LevelExperienceLimits[0];
 		}
 		ExperienceBar.clipTopRight = new Vector2(expBarScale,1); 
 	}

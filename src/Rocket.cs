@@ -106,9 +106,6 @@ public class Rocket : MonoBehaviour {
 			// collision.
 			if (Other.gameObject.layer == LayerMask.NameToLayer("Movable") || Other.gameObject.layer == LayerMask.NameToLayer("Enemy")) {
 
-				Vector3 ForceFromPoint = (Other.transform.position - tr.position).normalized;
-				Vector2 ForceV2 = new Vector2 (ForceFromPoint.x, ForceFromPoint.y);
-
 				if (Other.gameObject.GetComponent<Enemy> ()) {
 
 					Other.gameObject.GetComponent<Enemy> ().DamageEnemy (2, false);

@@ -66,10 +66,9 @@ public class RocketSpawner : MonoBehaviour {
 	Rockets[RocketsIndex].GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 	Rockets[RocketsIndex].SetActive(true);
 
-	Rocket tempRocketScript = Rockets[RocketsIndex].GetComponent<Rocket> ();
 	// ActivateRocket must run after SetActive(true) to restore physics turned off by the last
 	// explosion.
-	tempRocketScript.ActivateRocket (this);
+	Rockets[RocketsIndex].GetComponent<Rocket> ().ActivateRocket (this);
 	
 
 
@@ -106,9 +105,8 @@ public class RocketSpawner : MonoBehaviour {
 
 	RocketExplosions [RocketExplosionIndex].transform.position = explosionPos;
 
-		RocketExplosion tempExplosion = RocketExplosions[RocketExplosionIndex].GetComponent<RocketExplosion>();
 
-		tempExplosion.ActivateTrigger ();
+		RocketExplosions[RocketExplosionIndex].GetComponent<RocketExplosion>().ActivateTrigger ();
 
 	if (RocketExplosionIndex < RocketExplosions.Length - 1)
 			RocketExplosionIndex++;

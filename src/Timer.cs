@@ -17,8 +17,7 @@ public class Timer : MonoBehaviour {
 		TimeSpan time = TimeSpan.FromSeconds (timer);
 		// Minutes wrap at 60 because TimeSpan.Minutes holds only the minute part; 3725 s shows
 		// 02:05.
-		string str = string.Format("{0:D2}:{1:D2}", time.Minutes, time.Seconds);
-		TimerText.text = str;
+		TimerText.text = string.Format("{0:D2}:{1:D2}", time.Minutes, time.Seconds);
 
 	}
 	
@@ -27,8 +26,7 @@ public class Timer : MonoBehaviour {
 		timer += Time.deltaTime;
 		
 		TimeSpan time = TimeSpan.FromSeconds (timer);
-		string str = string.Format("{0:D2}:{1:D2}", time.Minutes, time.Seconds);
-		TimerText.text = str;
+		TimerText.text = string.Format("{0:D2}:{1:D2}", time.Minutes, time.Seconds);
 
 	}
 
