@@ -3,8 +3,8 @@ using UnityEngine;
 public class AudioController : MonoBehaviour {
 		
 		/// <summary>
-		/// Static access point for other scripts; a duplicate destroys only the older component,
-		/// and AC stays set to it.
+		/// Static access point for other scripts; a newer copy destroys the older component and
+		/// takes over as AC.
 		/// </summary>
 		public static AudioController AC;
 		private bool SoundFXAreMuted;

@@ -374,7 +374,7 @@ public class GameMaster : MonoBehaviour {
 	}
 	private void CheckIfTimeForAnAd(string levelToLoadAfterAd) {
 		// Play time builds up across sessions. This run's seconds are added to the stored
-		// remainder, and only once the total reaches SecondsBeforeAds (240 s) is an ad shown and
+		// remainder, and only once the total reaches SecondsBetweenAds (240 s) is an ad shown and
 		// the counter reset to zero.
 		float timeOverallInGame = Time.time-TimeAtGameStart+PlayerPrefs.GetFloat("TimeAfterLatestAd");
 		// When no ad is due, the new total is saved, so time already played is carried into the

@@ -13,7 +13,7 @@ public class LevelCreator : MonoBehaviour {
 	Vector3 StartingPos = new Vector3(70,0,0);
 	int StartingBlocksAmount = 1;
 	/// <summary>
-	/// Set but not read by the code shown.
+	/// Set but never read.
 	/// </summary>
 	int[] RecentlyUsedPiecesIndexes = {10,10,10};
 	float BuildAheadLimit = 120;

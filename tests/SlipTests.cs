@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-// The faults of issue 4, each seen through the game as it plays.
+// Slips in the game's rules, each seen through the game as it plays.
 public class SlipTests {
 
 	[Fact]
