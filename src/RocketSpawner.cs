@@ -68,7 +68,7 @@ public class RocketSpawner : MonoBehaviour {
 
 	// ActivateRocket must run after SetActive(true) to restore physics turned off by the last
 	// explosion.
-	Rockets[RocketsIndex].GetComponent<Rocket> ().ActivateRocket (this);
+	RocketScripts[RocketsIndex].ActivateRocket (this);
 	
 
 
